@@ -125,7 +125,7 @@ public class Scene
 
         ui.pizzacount = Label("pizza count", shop, "");
         ui.iap_btn = Button("buy", shop, ui.btn_buyiap);
-        ui.btn_buyInGame = Button("buycoins", shop, ui.btn_buyPizza);
+        ui.btn_buyInGame = Button("buycoins", shop, () => { });
         ui.purchaseSuccessful = Label("purchase", shop, "");
         Button("restore", shop, purchaser.RestorePurchases);
 
@@ -163,15 +163,15 @@ public class Scene
         return road;
     }
 
-    /// <summary>An enemy car: a solid box the player's car crashes into and a wider trigger that scores a
-    /// pass in the next lane.</summary>
+    /// <summary>An enemy car: a solid box the player's car crashes into, and a wider but shorter trigger
+    /// that scores a pass in the next lane (a car that crashes stops before it reaches the trigger).</summary>
     static Transform Enemy(string name, Transform prefabs)
     {
         GameObject enemy = Make(name, prefabs);
         enemy.tag = "enemycar";
         enemy.AddComponent<enemycars>();
         Box(enemy, 1.6f, 4, false);
-        Box(enemy, 4.4f, 4, true);
+        Box(enemy, 4.4f, 1, true);
         return enemy.transform;
     }
 
