@@ -8,9 +8,6 @@ public class Soundmanager : MonoBehaviour
     void Start()
     {
         ac = GetComponent<AudioSource>();
-        // Sets the flag back on at Start, overriding the "sound" value that gamemanager.Awake
-        // loaded.
-        gamemanager.AudioEffectsOn = true;
     }
 
     // Update is called once per frame

@@ -12,7 +12,7 @@ public class enemycars : MonoBehaviour {
         gm  = FindObjectOfType(typeof(gamemanager)) as gamemanager;
 
     }
-    void OnEnabled()
+    void OnEnable()
     {
         lanechanged = false;
     }
@@ -32,7 +32,7 @@ public class enemycars : MonoBehaviour {
                     numberrand = Random.Range(1, 5); //1 to 4 random number 
                     if (numberrand == 3) //if rand number
                     {
-                        int lr = Random.Range(1, 4);
+                        int lr = Random.Range(1, 5);
                         int tolane = 0;
                         switch (lr) 
                         {

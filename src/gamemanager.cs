@@ -178,8 +178,9 @@ public class gamemanager : MonoBehaviour
             }
         }
 
-        // From here on coin holds the lifetime total, this run plus player_coin loaded at Start;
-        // it is what gets saved as "coins".
+        // While the milestones are checked, coin holds the lifetime total, this run plus
+        // player_coin (the saved total before this run); that is saved as "coins", and coin goes
+        // back to this run's count.
         coin += player_coin;
         // Only the first matching branch runs, so at most one milestone advances per game over.
         // For example, a lifetime total of 600 with a stored 50 skips the first branch and records
@@ -211,6 +212,7 @@ public class gamemanager : MonoBehaviour
         }
 
         ZPlayerPrefs.SetInt("coins", coin);
+        coin -= player_coin;
         FindObjectOfType<UImanager>().gameover();
     }
 
@@ -227,6 +229,8 @@ public class gamemanager : MonoBehaviour
             FindObjectOfType<enemyspawn>().spawnTime = 5f;
             score = 0;
             coin = 0;
+            current_game_coin = 0;
+            player_coin = ZPlayerPrefs.GetInt("coins");
             coinT.text = "x 0";
             scoreT.text = "score: 0";
             googleManager.rewarded = false;

@@ -13,9 +13,7 @@ public class setup_environment : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Random.Range with int arguments excludes its upper bound, so the last element of road is
-        // never picked.
-        Transform r = EZ_PoolManager.Spawn(road[Random.Range(0, road.Length - 1)].transform, new Vector3(0, 0, 70), Quaternion.identity);
+        Transform r = EZ_PoolManager.Spawn(road[Random.Range(0, road.Length)].transform, new Vector3(0, 0, 70), Quaternion.identity);
         previousRoad = r;
 
         for (int i = 0; i < 5; i++)
@@ -36,7 +34,7 @@ public class setup_environment : MonoBehaviour
         // speed/30. At speed 20 the offset is about 0.67, so the pieces overlap slightly.
         Vector3 destination = new Vector3(0, 0,
                                           previousRoad.position.z - (previousRoad.GetChild(0).GetChild(0).GetChild(0).gameObject.GetComponent<Renderer>().bounds.size.z * 9 - speed / 30));
-        Transform r = EZ_PoolManager.Spawn(road[Random.Range(0, road.Length - 1)].transform, destination, Quaternion.identity);
+        Transform r = EZ_PoolManager.Spawn(road[Random.Range(0, road.Length)].transform, destination, Quaternion.identity);
         previousRoad = r;
 
         // Pizza is placed only during play, so the pieces made in Start come with no slice.
