@@ -44,7 +44,7 @@ public class Scene
         Make("body", carObject.transform);
         Make("wheels", carObject.transform);
         Make("pickup", carObject.transform).AddComponent<ParticleSystem>();
-        car.smoke = Make("smoke", carObject.transform);
+        car.smoke = Make("smoke", null, new Vector3(1, 0, -32));
         car.cam = cam;
 
         GameObject music = Make("music", null);
