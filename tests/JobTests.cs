@@ -5,11 +5,6 @@ using Xunit;
 
 public class JobTests : Launch
 {
-    string Log
-    {
-        get { return output.ToString(); }
-    }
-
     [Fact]
     public void LaunchLoadsTheSettingsSignsInAndStartsTheStoreThenTheAds()
     {

@@ -55,6 +55,11 @@ public abstract class Launch : IDisposable
         File.Delete(prefs);
     }
 
+    protected string Log
+    {
+        get { return output.ToString(); }
+    }
+
     protected string Screen
     {
         get { return scene.Screen(); }

@@ -29,14 +29,14 @@ public class RuleTests : Launch
         admob.Admob.Instance().watchToEnd = false;
         Do("video");
         Assert.StartsWith("[game over]", Screen);
-        Assert.Contains("skipping game....", output.ToString());
+        Assert.Contains("skipping game....", Log);
 
         Do("restart");
         Crash();
         admob.Admob.Instance().videoReady = false;
         Do("wait 250");
         Assert.StartsWith("[game over]", Screen);
-        Assert.Contains("not showing video ad", output.ToString());
+        Assert.Contains("not showing video ad", Log);
 
         Do("restart");
         admob.Admob.Instance().videoReady = false;
