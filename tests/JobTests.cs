@@ -33,6 +33,9 @@ public class JobTests : Launch
         Assert.InRange(Ahead("pizza").position.z, -110, -109.5f);
         Assert.InRange(Ahead("enemycar").position.z, -150, -30);
         Assert.Equal(6, GameObject.all.FindAll(go => go.activeInHierarchy && go.CompareTag("road")).Count);
+        // Every road prefab comes up, the last one too; the car keeps clear of the enemy cars.
+        Until(() => GameObject.all.Exists(go => go.activeInHierarchy && go.name == "road B"),
+            () => Ahead("enemycar") != null && X(Ahead("enemycar")) < 0 ? 3 : -3);
     }
 
     [Fact]
