@@ -46,9 +46,9 @@ public class environment : MonoBehaviour {
     public void spawnRoad()
     {
         //place the new road right behind the previous one
-        Vector3 roadIndex = new Vector3(0, 0, previousRoad.position.z - ((previousRoad.GetChild(0).gameObject.GetComponent<Renderer>().bounds.size.z - speed / 30)));
+        Vector3 destination = new Vector3(0, 0, previousRoad.position.z - ((previousRoad.GetChild(0).gameObject.GetComponent<Renderer>().bounds.size.z - speed / 30)));
 
-        Transform spawned = EZ_PoolManager.Spawn(road, roadIndex, Quaternion.identity);  // spawn the road and stores in spawned 
+        Transform spawned = EZ_PoolManager.Spawn(road, destination, Quaternion.identity);  // spawn the road and stores in spawned 
         previousRoad = spawned; // PreviousRoad contain last Road
         spawnbuilding(spawned); //create building on road
       
@@ -71,8 +71,8 @@ public class environment : MonoBehaviour {
         {
             // The pizza starts at z -70 and is then parented so it moves and recycles with this
             // road.
-            Vector3 ci = new Vector3(Random.Range(-2.47f, 2.09f), 1, -70); //random spawn location
-            Transform sp = EZ_PoolManager.Spawn(pizza, ci, Quaternion.identity); //and spawn it 
+            Vector3 spawnpos = new Vector3(Random.Range(-2.47f, 2.09f), 1, -70); //random spawn location
+            Transform sp = EZ_PoolManager.Spawn(pizza, spawnpos, Quaternion.identity); //and spawn it 
             sp.SetParent(road); //parent it to road for despawn along with road
         }
     }
