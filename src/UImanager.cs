@@ -217,7 +217,7 @@ public class UImanager : MonoBehaviour
 		{
 			if(trans.CompareTag("road") && trans.gameObject.activeSelf)
 			{
-				if(trans.transform.childCount>2)
+				if(trans.childCount>2)
 				{
 					EZ_PoolManager.Despawn(trans.GetChild(2));
 				}

@@ -166,7 +166,7 @@ public class carcontrol : MonoBehaviour {
 
             // Score per road piece rises in steps of 10 speed: speed 10 gives 9, 25 gives 18 and
             // 40 gives 36.
-            gmanager.UpdateScore(9 * Mathf.FloorToInt((setup_environment.speed / 10)));
+            gmanager.UpdateScore(9 * Mathf.FloorToInt(setup_environment.speed / 10));
 
         }
 

@@ -33,7 +33,7 @@ public class despawnRoad : MonoBehaviour {
         if (transform.childCount > 2) // if pizza not taken 
         {
             // Past z -18 the pizza counts as missed: the slice count, streak and icons all reset.
-            if (transform.GetChild(2).transform.position.z > -18 && gamemanager.gameStarted)
+            if (transform.GetChild(2).position.z > -18 && gamemanager.gameStarted)
 
             {
                 sound.PlaySound(4); //sound

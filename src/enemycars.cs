@@ -28,8 +28,7 @@ public class enemycars : MonoBehaviour {
                 // change.
                 if (transform.position.z > -75) // -75>current car position
                 {
-                    int numberrand = 0;
-                    numberrand = Random.Range(1, 5); //1 to 4 random number 
+                    int numberrand = Random.Range(1, 5); //1 to 4 random number 
                     if (numberrand == 3) //if rand number
                     {
                         int lr = Random.Range(1, 5);

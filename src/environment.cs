@@ -60,13 +60,13 @@ public class environment : MonoBehaviour {
         // Buildings hang under child 1, and child 0 must carry the Renderer used for the road
         // length.
         b.SetParent(road.GetChild(1)); //parent building to the road's second child
-        b.transform.localPosition = Vector3.zero;
-        b.transform.localPosition = new Vector3(9, 0, 0);
+        b.localPosition = Vector3.zero;
+        b.localPosition = new Vector3(9, 0, 0);
         Transform b2 = EZ_PoolManager.Spawn(buildings[Random.Range(0, buildings.Length)], Vector3.zero, Quaternion.identity);
         b2.SetParent(road.GetChild(1));
-        b2.transform.localPosition = Vector3.zero;
+        b2.localPosition = Vector3.zero;
         // The second building is placed right after the first, offset on z by its own mesh length.
-        b2.transform.localPosition = new Vector3(9, 0, b2.transform.localPosition.z + b2.GetChild(0).GetComponent<Renderer>().bounds.size.z);
+        b2.localPosition = new Vector3(9, 0, b2.localPosition.z + b2.GetChild(0).GetComponent<Renderer>().bounds.size.z);
         if (gamemanager.gameStarted)
         {
             // The pizza starts at z -70 and is then parented so it moves and recycles with this

@@ -256,7 +256,7 @@ public class gamemanager : MonoBehaviour
             {
                 // A pickup on a road piece is taken to be its third child, index 2; pieces with
                 // two or fewer children have nothing to remove.
-                if (go.transform.childCount > 2)
+                if (go.childCount > 2)
                 {
                     EZ_PoolManager.Despawn(go.GetChild(2));
                 }
@@ -264,7 +264,7 @@ public class gamemanager : MonoBehaviour
         }
 
         // The car is put back at the fixed start point in both the new-game and continue paths.
-        car.transform.position = new Vector3(1, 0, -32);
+        car.position = new Vector3(1, 0, -32);
         FindObjectOfType<UImanager>().AdTimeCounter = 5f;
     }
 }
