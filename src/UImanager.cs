@@ -96,7 +96,7 @@ public class UImanager : MonoBehaviour
         
         if(adtimer_counting)
         {
-            // Counts down real frame time; the radial fill runs from full to empty over the 5
+            // Counts down the frame time; the radial fill runs from full to empty over the 5
             // seconds, e.g. 2.5 s left gives fillAmount 0.5.
             AdTimeCounter -= Time.deltaTime;
             AdCounter_img.fillAmount = AdTimeCounter / 5f;           

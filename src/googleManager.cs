@@ -66,7 +66,7 @@ public class googleManager : MonoBehaviour
         admob.Admob.Instance().initSDK(AppId, new admob.AdProperties());
 
         // checkreciept reads the store controller, so this may run only after
-        // Purchaser.OnInitialized, which is the only caller shown.
+        // Purchaser.OnInitialized, its only caller.
         if (!FindObjectOfType<Purchaser>().checkreciept())
         {
             admob.Admob.Instance().showBannerRelative(BannerID, admob.AdSize.BANNER, admob.AdPosition.TOP_CENTER, 0, "defaultBanner");
